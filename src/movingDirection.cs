@@ -1,0 +1,23 @@
+using UnityEngine;
+
+public class movingDirection : MonoBehaviour
+{
+
+    void Start()
+    {
+        
+    }
+
+    // Update is called once per frame
+    void Update()
+    {
+        var objectRB = gameObject.GetComponent<Rigidbody2D>().velocity;
+        // Skipped at rest so the last heading is kept instead of snapping.
+        if(objectRB != Vector2.zero)
+        {
+            float angle = Mathf.Atan2(objectRB.y, objectRB.x) * Mathf.Rad2Deg;
+            // The +90 offset turns the sprite's local down axis toward the direction of motion.
+            transform.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
+        }
+    }
+}
