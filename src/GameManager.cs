@@ -106,6 +106,7 @@ public class GameManager : MonoBehaviour
 
             HighScore = Score;
             PlayerPrefs.SetInt("highscore", HighScore );   
+            UpdateHighScoreUI();
         }
         Player.instance.DisablePlayer();
         Spawner.instance.StopSpawn();
