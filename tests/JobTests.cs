@@ -43,6 +43,15 @@ public class JobTests
     static Text UIText(string name) { return GameManager.instance.UI.transform.Find(name).GetComponent<Text>(); }
     static Text ScoreText(EnemyLogic enemy) { return enemy.transform.Find("Canvas").Find("ScoreText").GetComponent<Text>(); }
 
+    // Sets the power as the editor would, then presses Space for a frame; gives the blasts made.
+    static GameObject[] Fire(int power)
+    {
+        Player.instance.PowerLvl = power;
+        Input.Press("space");
+        Engine.Step();
+        return GameObject.FindGameObjectsWithTag("Blast");
+    }
+
     // Collects one harmless enemy (+200), then touches a deadly one.
     static void ScoreAndDie()
     {
@@ -156,15 +165,10 @@ public class JobTests
         Quiet();
         Player player = Player.instance;
         Rigidbody2D body = player.GetComponent<Rigidbody2D>();
-        player.PowerLvl = 4;
         EnemyLogic deadly = Place(player.transform.position + new Vector3(3, 0, 0), true);
         EnemyLogic harmless = Place(player.transform.position + new Vector3(-3, -2, 0));
         Engine.Step();
-        Input.Press("space");
-        Engine.Step();
-        GameObject blast = GameObject.FindGameObjectsWithTag("Blast").Single();
-        Assert.Equal(10, blast.transform.localScale.x);
-        Assert.Equal(player.PowerLvl1Color, blast.GetComponent<SpriteRenderer>().color);
+        GameObject blast = Fire(4).Single();
         Assert.Equal(10, body.drag);
         Assert.Equal(0, player.PowerLvl);
         Assert.Same(player.PowerBarSprites[0], player.PowerBar.GetComponent<SpriteRenderer>().sprite);
@@ -184,20 +188,14 @@ public class JobTests
         StartRound();
         Quiet();
         Player player = Player.instance;
-        foreach (var (power, radius, color) in new[] { (9, 20f, player.PowerLvl2Color), (12, 30f, player.PowerLvl3Color) })
+        foreach (var (power, radius, color) in new[] { (4, 10f, player.PowerLvl1Color), (9, 20f, player.PowerLvl2Color), (12, 30f, player.PowerLvl3Color) })
         {
-            player.PowerLvl = power;
-            Input.Press("space");
-            Engine.Step();
-            GameObject blast = GameObject.FindGameObjectsWithTag("Blast").Single();
+            GameObject blast = Fire(power).Single();
             Assert.Equal(radius, blast.transform.localScale.x);
             Assert.Equal(color, blast.GetComponent<SpriteRenderer>().color);
             Engine.Run(0.8f);
         }
-        player.PowerLvl = 3;
-        Input.Press("space");
-        Engine.Step();
-        Assert.Empty(GameObject.FindGameObjectsWithTag("Blast"));
+        Assert.Empty(Fire(3));
         Assert.Equal(3, player.PowerLvl);
     }
 
