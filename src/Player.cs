@@ -43,8 +43,8 @@ public class Player : MonoBehaviour
     public float Blast3Radius = 30f;
 
     /// <summary>
-    /// Collects since the last blast. It also indexes PowerBarSprites, so that array needs an entry
-    /// for every level reached.
+    /// Collects since the last blast. It also indexes PowerBarSprites, and levels past its last
+    /// entry show that last sprite.
     /// </summary>
     public int PowerLvl = 0;
 
@@ -127,7 +127,6 @@ public class Player : MonoBehaviour
         if(Input.GetKeyDown(KeyCode.Space))
         {
             TriggerBlast();
-            GetComponent<SpriteRenderer>().sprite = PowerSprite;
         }
 
     }
@@ -161,12 +160,14 @@ public class Player : MonoBehaviour
 
             
             animator.SetBool("PowerBlast", true);
+            GetComponent<SpriteRenderer>().sprite = PowerSprite;
             GameObject blast = Instantiate(Blast, transform.position, Quaternion.identity);
 
             // The radius is applied as scale, so tier 1 is ten times the prefab sprite's size.
             blast.GetComponent<Transform>().transform.localScale = new Vector2(radius,radius);
             blast.GetComponent<SpriteRenderer>().color = blastColor;
-            StartCoroutine(DestroyBlastObject(blast));
+            // Run by the GameManager, which stays active, so a round lost meanwhile still clears it.
+            GameManager.instance.StartCoroutine(DestroyBlastObject(blast));
             // All power is spent whatever the tier. For example, power 11 fires tier 2 and drops
             // to 0.
             PowerLvl = 0;
@@ -182,6 +183,7 @@ public class Player : MonoBehaviour
     {
         yield return new WaitForSeconds(0.8f);
         animator.SetBool("PowerBlast", false);
+        GetComponent<SpriteRenderer>().sprite = DefaultSprite;
         Destroy(blast);
         rb.drag = currentDrag;
         // Angular drag goes back to a fixed 0.05, not to a cached value.
@@ -218,8 +220,8 @@ public class Player : MonoBehaviour
     void IncreasePowerLvl()
     {
         PowerLvl++;
-        // The index equals the new level, so sprite 0 is the empty bar.
-        PowerBar.GetComponent<SpriteRenderer>().sprite = PowerBarSprites[PowerLvl];
+        // The index equals the new level, up to the last sprite, so sprite 0 is the empty bar.
+        PowerBar.GetComponent<SpriteRenderer>().sprite = PowerBarSprites[Mathf.Min(PowerLvl, PowerBarSprites.Length - 1)];
         SetTrailColor();
     }
 
@@ -289,7 +291,7 @@ public class Player : MonoBehaviour
             transform.position = new Vector3(transform.position.x, -minY, transform.position.z);
             // Each wrap counts as a loop and adds ScorePerLoop.
             GameManager.instance.UpdateScore(ScorePerLoop);
-            StartCoroutine(DelayTrail());
+            GameManager.instance.StartCoroutine(DelayTrail());
         }
     }
 

@@ -26,11 +26,12 @@ public class JobTests
         Engine.Run(1.1f);
     }
 
-    // Stops the spawner and clears its enemies, for tests that place their own.
+    // Stops the spawner and clears its enemies, gone at the end of the frame, for tests that place their own.
     static void Quiet()
     {
         Spawner.instance.StopSpawn();
         Spawner.instance.RemoveAllEnemies();
+        Engine.Step();
     }
 
     static EnemyLogic Place(Vector3 position, bool deadly = false)
@@ -156,6 +157,14 @@ public class JobTests
         Assert.True(ScoreText(enemy).gameObject.activeSelf);
         Engine.Run(0.5f);
         Assert.False(ScoreText(enemy).gameObject.activeSelf);
+
+        // Past the last bar sprite the collect still counts, with the full bar and the top tier's trail.
+        player.PowerLvl = 12;
+        Place(player.transform.position);
+        Engine.Step();
+        Assert.Equal("400", GameManager.instance.TotalScoreText.text);
+        Assert.Same(player.PowerBarSprites[12], player.PowerBar.GetComponent<SpriteRenderer>().sprite);
+        Assert.Equal(player.PowerLvl3Color, player.Trail1.GetComponent<TrailRenderer>().endColor);
     }
 
     [Fact]
@@ -179,6 +188,14 @@ public class JobTests
         Assert.False(harmless.isDeadly || ScoreText(harmless).gameObject.activeSelf);
         Engine.Run(0.8f);
         Assert.True(deadly == null && blast == null);
+        Assert.Equal(1, body.drag);
+
+        // A round lost while the blast is out still clears it and gives the next round its drag.
+        Fire(4);
+        Place(player.transform.position, true);
+        Engine.Run(0.8f);
+        StartRound();
+        Assert.Empty(GameObject.FindGameObjectsWithTag("Blast"));
         Assert.Equal(1, body.drag);
     }
 
@@ -210,6 +227,13 @@ public class JobTests
         Assert.InRange(player.transform.position.y, 9, 10);
         Assert.Equal("100", GameManager.instance.TotalScoreText.text);
         Assert.False(player.Trail1.activeSelf || player.Trail2.activeSelf || player.Trail3.activeSelf);
+        Engine.Run(0.4f);
+        Assert.True(player.Trail1.activeSelf && player.Trail2.activeSelf && player.Trail3.activeSelf);
+
+        // A round lost just after a loop still brings the trails back.
+        player.transform.position = new Vector3(0.21f, -9.9f, 0);
+        Engine.Run(0.1f);
+        Place(player.transform.position, true);
         Engine.Run(0.4f);
         Assert.True(player.Trail1.activeSelf && player.Trail2.activeSelf && player.Trail3.activeSelf);
     }

@@ -83,6 +83,7 @@ public static class Mathf
     public const float Rad2Deg = (float)(180 / System.Math.PI);
     public const float Deg2Rad = (float)(System.Math.PI / 180);
     public static float Atan2(float y, float x) { return (float)System.Math.Atan2(y, x); }
+    public static int Min(int a, int b) { return System.Math.Min(a, b); }
 }
 
 public static class Random
