@@ -11,11 +11,11 @@ public class movingDirection : MonoBehaviour
     // Update is called once per frame
     void Update()
     {
-        var objectRB = gameObject.GetComponent<Rigidbody2D>().velocity;
+        var velocity = gameObject.GetComponent<Rigidbody2D>().velocity;
         // Skipped at rest so the last heading is kept instead of snapping.
-        if(objectRB != Vector2.zero)
+        if(velocity != Vector2.zero)
         {
-            float angle = Mathf.Atan2(objectRB.y, objectRB.x) * Mathf.Rad2Deg;
+            float angle = Mathf.Atan2(velocity.y, velocity.x) * Mathf.Rad2Deg;
             // The +90 offset turns the sprite's local down axis toward the direction of motion.
             transform.rotation = Quaternion.AngleAxis(angle + 90, Vector3.forward);
         }
