@@ -68,7 +68,6 @@ public class GameManager : MonoBehaviour
 
     void UpdatePowerLvlUI()
     {
-        int PowerLvl = Player.instance.PowerLvl;
         // The guide appears at power 4, which matches Player's default first blast threshold.
         PowerUseGuide.gameObject.SetActive(Player.instance.PowerLvl >= 4);
     }

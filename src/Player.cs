@@ -164,7 +164,7 @@ public class Player : MonoBehaviour
             GameObject blast = Instantiate(Blast, transform.position, Quaternion.identity);
 
             // The radius is applied as scale, so tier 1 is ten times the prefab sprite's size.
-            blast.GetComponent<Transform>().transform.localScale = new Vector2(radius,radius);
+            blast.transform.localScale = new Vector2(radius,radius);
             blast.GetComponent<SpriteRenderer>().color = blastColor;
             // Run by the GameManager, which stays active, so a round lost meanwhile still clears it.
             GameManager.instance.StartCoroutine(DestroyBlastObject(blast));

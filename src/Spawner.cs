@@ -34,11 +34,9 @@ public class Spawner : MonoBehaviour
         // Viewport corners at depth 20 give the visible world range for spawning.
         Vector3 upperCorner = Camera.main.ViewportToWorldPoint(new Vector3(1,1,20));
         Vector3 bottomCorner = Camera.main.ViewportToWorldPoint(new Vector3(0,0,20));
-        float width = upperCorner.x;
-        float height = upperCorner.y;
 
-        float randomX = Random.Range(bottomCorner.x, width);
-        float randomY = Random.Range(bottomCorner.y, height);
+        float randomX = Random.Range(bottomCorner.x, upperCorner.x);
+        float randomY = Random.Range(bottomCorner.y, upperCorner.y);
         // Random x across the view, one unit below the bottom edge, so objects enter from below.
         Vector3 position = new Vector3(randomX,bottomCorner.y - 1.0f,0);
         Instantiate(Enemy, position, Quaternion.identity);

@@ -8,7 +8,7 @@ public class TitleScreenButtons : MonoBehaviour
 
     public void NewGame()
     {
-        GameMenuUI.gameObject.SetActive(false);
+        GameMenuUI.SetActive(false);
     }
 
     /// <summary>
